@@ -70,9 +70,9 @@ public class EnemyAI : MonoBehaviour
 			projectileDelayPrivate -= Time.deltaTime;
 
 			if (projectileDelayPrivate <= 0f){
-				// Each bullet spawns 0.5 units to the side the enemy is moving toward. On the
-				// return leg it is turned 180 degrees about y so it faces back.
-				if (outgoing){
+				// Each bullet spawns 0.5 units to the side the enemy is moving toward. When that is
+				// toward -x it is turned 180 degrees about y so it faces that way.
+				if (outgoing == (endPosition.x >= startPosition.x)){
 					Vector3 newPosition = new Vector3(gameObject.transform.position.x + 0.5f, gameObject.transform.position.y, gameObject.transform.position.z);
 					Instantiate(bulletPrefab, newPosition, Quaternion.identity);
 				}
@@ -88,7 +88,7 @@ public class EnemyAI : MonoBehaviour
 	void OnDrawGizmos()
 	{
 		Gizmos.color = Color.red;
-		Gizmos.DrawLine(transform.position, transform.position + endPosition);
+		Gizmos.DrawLine(transform.position, Application.isPlaying ? endPosition : transform.position + endPosition);
 	}
 
 	public void Damage(int damageTaken)

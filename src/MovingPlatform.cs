@@ -47,6 +47,6 @@ public class MovingPlatform : MonoBehaviour {
 	void OnDrawGizmos()
 	{
 		Gizmos.color = Color.red;
-		Gizmos.DrawLine(transform.position, transform.position + endPosition);
+		Gizmos.DrawLine(transform.position, Application.isPlaying ? endPosition : transform.position + endPosition);
 	}
 }

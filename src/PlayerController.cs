@@ -323,6 +323,7 @@ public class PlayerController : MonoBehaviour
                         isEarthFilling = false;
                         isEarthDelay = false;
                         isEarthDraining = true;
+                        earthDelay = delayTime;
                         // Draining continues from the bar's current width, so a partly refilled
                         // shield lasts less.
                         earthShieldBarLength = earthShieldBar.GetComponent<RectTransform>().sizeDelta;
@@ -368,6 +369,7 @@ public class PlayerController : MonoBehaviour
                     isWaterFilling = false;
                     isWaterDelay = false;
                     isWaterDraining = true;
+                    waterDelay = delayTime;
                     waterShieldBarLength = waterShieldBar.GetComponent<RectTransform>().sizeDelta;
                     waterShield = true;
 
@@ -415,6 +417,7 @@ public class PlayerController : MonoBehaviour
                     isFireFilling = false;
                     isFireDelay = false;
                     isFireDraining = true;
+                    fireDelay = delayTime;
                     fireShieldBarLength = fireShieldBar.GetComponent<RectTransform>().sizeDelta;
                     fireShield = true;
 
@@ -441,6 +444,7 @@ public class PlayerController : MonoBehaviour
                 isEarthDelay = true;
                 earthShield = false;
                 earthShieldSprite.SetActive(false);
+                activeShieldText.text = "No Shield Active";
             }
         }
         else if (isWaterDraining == true)
@@ -456,6 +460,7 @@ public class PlayerController : MonoBehaviour
                 isWaterDelay = true;
                 waterShield = false;
                 waterShieldSprite.SetActive(false);
+                activeShieldText.text = "No Shield Active";
             }
         }
         else if (isFireDraining == true)
@@ -471,6 +476,7 @@ public class PlayerController : MonoBehaviour
                 isFireDelay = true;
                 fireShield = false;
                 fireShieldSprite.SetActive(false);
+                activeShieldText.text = "No Shield Active";
             }
         }
 

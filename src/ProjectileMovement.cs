@@ -18,7 +18,7 @@ public class ProjectileMovement : MonoBehaviour
         Vector3 screenPos = Camera.main.WorldToScreenPoint(gameObject.transform.position);
 
         // Checks are in screen pixels; the object is destroyed once it is well outside the view.
-        if(screenPos.y >= Screen.height || screenPos.y <= -Screen.height || screenPos.x >= Screen.width || screenPos.x <= -Screen.height)
+        if(screenPos.y >= Screen.height || screenPos.y <= -Screen.height || screenPos.x >= Screen.width || screenPos.x <= -Screen.width)
         {
             Destroy(gameObject);
         }

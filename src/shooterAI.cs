@@ -71,7 +71,7 @@ public class shooterAI : MonoBehaviour
             projectileDelayPrivate -= Time.deltaTime;
             if (projectileDelayPrivate <= 0)
             {
-                if (outgoing)
+                if (outgoing == (endPosition.x >= startPosition.x))
                 {
                     Vector3 bulletPosition = new Vector3(gameObject.transform.position.x + 0.5f, gameObject.transform.position.y, gameObject.transform.position.z);
                     Instantiate(bulletPrefab, bulletPosition, Quaternion.identity);
@@ -91,9 +91,8 @@ public class shooterAI : MonoBehaviour
     private void OnDrawGizmos()
     {
         Gizmos.color = Color.red;
-        // Draws endPosition as an offset; after Start has run, endPosition already holds the start
-        // position, so the line is drawn further out.
-        Gizmos.DrawLine(transform.position, transform.position + endPosition);
+        // Draws endPosition as an offset; in play mode Start has already made it a world position.
+        Gizmos.DrawLine(transform.position, Application.isPlaying ? endPosition : transform.position + endPosition);
 
     }
 

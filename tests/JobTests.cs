@@ -287,6 +287,21 @@ public class JobTests : LevelTest
         Assert.All(shots, shot => Assert.Equal(shot.frame <= 181 ? 0.5 : -0.5, shot.side, 0.001));
         Assert.All(shots, shot => Assert.Equal(shot.frame <= 181 ? 1 : -1, shot.right, 0.001));
         Assert.Contains(shots, shot => shot.right < 0);
+        // A path toward -x: the first bullet appears on that side and flies that way.
+        var leftward = new GameObject("Leftward");
+        leftward.transform.position = new Vector3(spawn, 3, 0);
+        dynamic walker = which == "enemy" ? (MonoBehaviour)leftward.AddComponent<EnemyAI>() : leftward.AddComponent<shooterAI>();
+        walker.endPosition = new Vector3(-3, 0, 0);
+        walker.isShooter = true;
+        walker.bulletPrefab = level.shooter.bulletPrefab;
+        ProjectileMovement first = null;
+        for (int frame = 0; first == null && frame < 120; frame++)
+        {
+            Program.Hold(1);
+            first = Object.FindObjectsOfType<ProjectileMovement>().FirstOrDefault(bullet => bullet.transform.position.y == 3);
+        }
+        Assert.Equal(-0.5, first.transform.position.x - leftward.transform.position.x, 0.001);
+        Assert.Equal(-1, first.transform.right.x, 0.001);
         var collider = patroller.GetComponent<BoxCollider2D>();
         collider.SendMessageUpwards("Damage", 50);
         Program.Hold(1);
@@ -360,8 +375,10 @@ public class JobTests : LevelTest
     [Fact]
     public void Gizmos_draw_a_red_line_along_each_path()
     {
+        Engine.Reset();
+        Level.Load(1);
         var drawn = Output(Engine.DrawGizmos);
-        var platform = level.platform;
+        var platform = Level.Current.platform;
         Assert.Contains($"gizmo line {platform.transform.position} -> {platform.transform.position + platform.endPosition} {Color.red}", drawn);
         Assert.Equal(4, drawn.Split(Environment.NewLine).Count(line => line.StartsWith("gizmo line") && line.EndsWith(Color.red.ToString())));
     }

@@ -27,6 +27,7 @@ namespace UnityEngine
             foreach (var behaviour in behaviours.Where(b => !b.started && b.enabled))
             {
                 behaviour.started = true;
+                Application.isPlaying = true;
                 behaviour.Call("Start");
             }
             if (Time.deltaTime > 0)
@@ -57,6 +58,7 @@ namespace UnityEngine
             RemoveDestroyed();
             touching.Clear();
             Time.timeScale = 1;
+            Application.isPlaying = false;
             Input.Reset();
         }
 
@@ -216,6 +218,9 @@ namespace UnityEngine
     public static class Application
     {
         public static event Action quitting;
+
+        /// <summary>True once a frame has started the scene's behaviours; before that, the scene is as the editor shows it.</summary>
+        public static bool isPlaying { get; internal set; }
 
         public static void Quit() => quitting?.Invoke();
     }
