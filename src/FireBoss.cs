@@ -66,7 +66,7 @@ public class FireBoss : MonoBehaviour
 	{
 		currentHealth -= damageTaken;
 		// The bar is scaled on x by the remaining fraction, so 250 of 500 gives 0.5.
-		float scaleSize = (float)currentHealth / (float)enemyHealth;
+		float scaleSize = (float)currentHealth / enemyHealth;
 		healthBar.GetComponent<Transform>().localScale = new Vector2(scaleSize, 1f);
 
 		if (currentHealth <= 0){

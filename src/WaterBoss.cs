@@ -68,7 +68,7 @@ public class WaterBoss : MonoBehaviour
     public void Damage(int damageTaken)
     {
         currentHealth -= damageTaken;
-        float ratio = (float)currentHealth / (float)enemyHealth;
+        float ratio = (float)currentHealth / enemyHealth;
         healthBar.GetComponent<Transform>().localScale = new Vector2(ratio,1);
         if(currentHealth <= 0)
         {
